@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using CefSharp.WinForms;
 using Client.Plugins;
 
 namespace Client
@@ -38,12 +37,9 @@ namespace Client
       File.AppendAllText(Path.Combine(AppPath, "client.log"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + text + Environment.NewLine);
     }
 
-    /// <summary>
-    /// Runs the script in the game's tab, the first one.
-    /// </summary>
     public static void GameExecuteJS(string script)
     {
-      ((ChromiumWebBrowser)mainForm.tabStrip.Items[0].Controls[0]).ExecuteScriptAsync(script);
+      mainForm.GameBrowser.ExecuteScriptAsync(script);
     }
   }
 }

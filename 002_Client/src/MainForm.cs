@@ -38,8 +38,13 @@ public class MainForm : Form
         InitializeComponent();
         UpdateComplectsMenu();
         AddNewBrowserTab(GameUrl, true, null);
-        ((ChromiumWebBrowser)tabStrip.Items[0].Controls[0]).FrameLoadEnd += GameBrowser_FrameLoadEnd;
+        GameBrowser.FrameLoadEnd += GameBrowser_FrameLoadEnd;
     }
+
+    /// <summary>
+    /// The game's tab is the first one.
+    /// </summary>
+    public ChromiumWebBrowser GameBrowser => (ChromiumWebBrowser)tabStrip.Items[0].Controls[0];
 
     public ChromiumWebBrowser CurBrowser => (ChromiumWebBrowser)tabStrip.SelectedItem.Controls[0];
 

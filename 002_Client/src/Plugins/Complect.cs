@@ -37,14 +37,17 @@ namespace Client.Plugins
         /* Загружает картинки артефактов с сервера игры */
         public void LoadImages()
         {
-            for (int i = 0; i < Artifacts.Count; i++)
+            using (var client = new WebClient())
             {
-                var artifact = Artifacts[i];
-                using (var stream = new MemoryStream(new WebClient().DownloadData(GameAutoPut.BaseUrl + GameAutoPut.picPath + artifact.picture)))
+                for (int i = 0; i < Artifacts.Count; i++)
                 {
-                    artifact.pic = new Bitmap(Image.FromStream(stream));
+                    var artifact = Artifacts[i];
+                    using (var stream = new MemoryStream(client.DownloadData(GameAutoPut.BaseUrl + GameAutoPut.picPath + artifact.picture)))
+                    {
+                        artifact.pic = new Bitmap(Image.FromStream(stream));
+                    }
+                    Artifacts[i] = artifact;
                 }
-                Artifacts[i] = artifact;
             }
         }
     }
