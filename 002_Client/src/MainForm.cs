@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -17,8 +16,6 @@ namespace Client;
 /// </summary>
 public class MainForm : Form
 {
-    private IContainer components = null;
-
     private MenuStrip menuStrip1;
 
     private ToolStripMenuItem settingsMenuItem;
@@ -120,15 +117,6 @@ public class MainForm : Form
             }
             complectsMenuItem.DropDownItems.Add(typeMenuItem);
         }
-    }
-
-    protected override void Dispose(bool disposing)
-    {
-        if (disposing && components != null)
-        {
-            components.Dispose();
-        }
-        base.Dispose(disposing);
     }
 
     private void InitializeComponent()

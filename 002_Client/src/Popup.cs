@@ -1,4 +1,3 @@
-using System.ComponentModel;
 using System.Windows.Forms;
 
 namespace Client;
@@ -9,8 +8,6 @@ namespace Client;
 /// </summary>
 public class Popup : Form
 {
-    private IContainer components = null;
-
     public Panel browPanel;
 
     public PictureBox pictureBox1;
@@ -18,15 +15,6 @@ public class Popup : Form
     public Popup()
     {
         InitializeComponent();
-    }
-
-    protected override void Dispose(bool disposing)
-    {
-        if (disposing && components != null)
-        {
-            components.Dispose();
-        }
-        base.Dispose(disposing);
     }
 
     private void InitializeComponent()
