@@ -28,13 +28,11 @@ public class MainForm : Form
 
     public FATabStrip tabStrip;
 
-    public static string GameUrl = "https://" + Globals.GameDomain + "/";
-
     public MainForm()
     {
         InitializeComponent();
         UpdateComplectsMenu();
-        AddNewBrowserTab(GameUrl, true, null);
+        AddNewBrowserTab(GameAutoPut.BaseUrl, true, null);
         GameBrowser.FrameLoadEnd += GameBrowser_FrameLoadEnd;
     }
 
@@ -60,9 +58,9 @@ public class MainForm : Form
     /// </summary>
     private async void GameBrowser_FrameLoadEnd(object sender, FrameLoadEndEventArgs e)
     {
-        foreach (Cookie cookie in await Cef.GetGlobalCookieManager().VisitUrlCookiesAsync(GameUrl, true))
+        foreach (Cookie cookie in await Cef.GetGlobalCookieManager().VisitUrlCookiesAsync(GameAutoPut.BaseUrl, true))
         {
-            Globals.GameRequests.cookies.Add(new Uri(GameUrl), new System.Net.Cookie(cookie.Name, cookie.Value));
+            Globals.GameRequests.cookies.Add(new Uri(GameAutoPut.BaseUrl), new System.Net.Cookie(cookie.Name, cookie.Value));
         }
     }
 

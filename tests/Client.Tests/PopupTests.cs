@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using CefSharp;
 using CefSharp.WinForms;
 using Client;
+using Client.Plugins;
 using Xunit;
 
 namespace Client.Tests
@@ -44,15 +45,15 @@ namespace Client.Tests
         public void PopupsAreSizedCentredAndFollowThePageTitle()
         {
             Rectangle screen = Screen.PrimaryScreen.Bounds;
-            var browser = Open(MainForm.GameUrl + "?window", WindowOpenDisposition.NewPopup, out bool handled, 600, 400);
+            var browser = Open(GameAutoPut.BaseUrl + "?window", WindowOpenDisposition.NewPopup, out bool handled, 600, 400);
             var popup = (Popup)browser.FindForm();
             Assert.False(handled);
             Assert.Same(popup.browPanel, browser.Parent);
             Assert.Equal(new Rectangle(screen.Width / 2 - 315, screen.Height / 2 - 215, 630, 430), popup.Bounds);
             Pump(() => popup.Text == "Игра");
 
-            Assert.Equal(new Size(900, 900), Open(MainForm.GameUrl + "?window", WindowOpenDisposition.NewPopup, out handled).FindForm().Size);
-            Assert.IsType<Popup>(Open(MainForm.GameUrl + "freekassa/", WindowOpenDisposition.NewForegroundTab, out handled).FindForm());
+            Assert.Equal(new Size(900, 900), Open(GameAutoPut.BaseUrl + "?window", WindowOpenDisposition.NewPopup, out handled).FindForm().Size);
+            Assert.IsType<Popup>(Open(GameAutoPut.BaseUrl + "freekassa/", WindowOpenDisposition.NewForegroundTab, out handled).FindForm());
             Assert.False(handled);
 
             var menu = new Menu();
@@ -63,16 +64,16 @@ namespace Client.Tests
         [Fact]
         public void OtherLinksOpenInTabs()
         {
-            Assert.Null(Open(MainForm.GameUrl + "register.php", WindowOpenDisposition.NewForegroundTab, out bool handled));
+            Assert.Null(Open(GameAutoPut.BaseUrl + "register.php", WindowOpenDisposition.NewForegroundTab, out bool handled));
             Assert.True(handled);
             Assert.Single(form.tabStrip.Items);
-            Assert.Equal(MainForm.GameUrl + "register.php", form.CurBrowser.Address);
+            Assert.Equal(GameAutoPut.BaseUrl + "register.php", form.CurBrowser.Address);
 
-            Open(MainForm.GameUrl + "?news", WindowOpenDisposition.NewForegroundTab, out handled);
+            Open(GameAutoPut.BaseUrl + "?news", WindowOpenDisposition.NewForegroundTab, out handled);
             Assert.True(handled);
             Assert.Equal(2, form.tabStrip.Items.Count);
             Assert.Same(form.tabStrip.Items[1], form.tabStrip.SelectedItem);
-            Assert.Equal(MainForm.GameUrl + "?news", form.CurBrowser.Address);
+            Assert.Equal(GameAutoPut.BaseUrl + "?news", form.CurBrowser.Address);
             Pump(() => form.tabStrip.Items[1].Title == "Игра");
         }
 
@@ -82,7 +83,7 @@ namespace Client.Tests
             Globals.DefaultSettings.SaveSetting("FreezeWindows", "pay.php;freeze=");
             try
             {
-                var browser = Open(MainForm.GameUrl + "?freeze=1", WindowOpenDisposition.NewPopup, out _, 600, 400);
+                var browser = Open(GameAutoPut.BaseUrl + "?freeze=1", WindowOpenDisposition.NewPopup, out _, 600, 400);
                 var popup = (Popup)browser.FindForm();
                 Raise(popup, "OnDeactivate");
                 Assert.True(popup.pictureBox1.Visible);
@@ -92,7 +93,7 @@ namespace Client.Tests
                 Assert.False(popup.pictureBox1.Visible);
                 Assert.Equal(popup.browPanel.ClientSize, browser.Size);
 
-                var plain = (Popup)Open(MainForm.GameUrl + "?plain", WindowOpenDisposition.NewPopup, out _).FindForm();
+                var plain = (Popup)Open(GameAutoPut.BaseUrl + "?plain", WindowOpenDisposition.NewPopup, out _).FindForm();
                 Raise(plain, "OnDeactivate");
                 Assert.False(plain.pictureBox1.Visible);
             }
@@ -105,7 +106,7 @@ namespace Client.Tests
         [Fact]
         public void PopupsCloseByTheEngineAndDropTheirHelperOnce()
         {
-            var browser = Open(MainForm.GameUrl + "?window", WindowOpenDisposition.NewPopup, out _);
+            var browser = Open(GameAutoPut.BaseUrl + "?window", WindowOpenDisposition.NewPopup, out _);
             var handler = browser.LifeSpanHandler;
             Assert.False(handler.DoClose(browser, browser.GetBrowser()));
             Assert.True(handler.DoClose(form.CurBrowser, form.CurBrowser.GetBrowser()));
