@@ -30,7 +30,7 @@ namespace ClientCache
                 }
             }
             Thread.Sleep(600);
-            if (clearHistory)
+            if (clearHistory && Directory.Exists(currentPath + "WebCache"))
                 ClearHistory(currentPath + "WebCache", 0, false);
             Process.Start(args[2]);
         }       

@@ -180,6 +180,7 @@ namespace Client
                                         // to 0x0 below, otherwise the panel would no longer show
                                         // the page.
                                         ComposedScreenshot composed = new ComposedScreenshot((IntPtr)popup.browPanel.Handle, ScreenshotMethod.Everything, true);
+                                        popup.pictureBox1.Image?.Dispose();
                                         popup.pictureBox1.Image = (Image)composed.BaseScreenshotImage;
                                         popup.pictureBox1.Visible = true;
                                     }

@@ -15,6 +15,18 @@ namespace Client.Tests
             return process;
         }
 
+        /// <summary>Runs a copy of ClientCache.exe in the folder with the clear flag and waits for the path it restarts.</summary>
+        private static void RunAndWaitForRestart(string folder, int parentId)
+        {
+            File.Copy(Path.Combine(Globals.AppPath, "ClientCache.exe"), Path.Combine(folder, "ClientCache.exe"));
+            string started = Path.Combine(folder, "started");
+            string restart = Path.Combine(folder, "restart.sh");
+            File.WriteAllText(restart, "#!/bin/sh\ntouch '" + started + "'\n");
+            Process.Start("chmod", "+x \"" + restart + "\"").WaitForExit();
+            Run(folder, "true " + parentId + " \"" + restart + "\"");
+            ClientTest.Pump(() => File.Exists(started));
+        }
+
         [Fact]
         public void KillsTheParentClearsTheCacheAndStartsThePath()
         {
@@ -24,21 +36,23 @@ namespace Client.Tests
                 Directory.CreateDirectory(Path.Combine(cache, dir));
             foreach (string file in new[] { "f", "debug.log", "a/f", "a/b/f", "a/b/debug.log", "a/b/c/f" })
                 File.WriteAllText(Path.Combine(cache, file), "x");
-            File.Copy(Path.Combine(Globals.AppPath, "ClientCache.exe"), Path.Combine(folder, "ClientCache.exe"));
-            string started = Path.Combine(folder, "started");
-            string restart = Path.Combine(folder, "restart.sh");
-            File.WriteAllText(restart, "#!/bin/sh\ntouch '" + started + "'\n");
-            Process.Start("chmod", "+x \"" + restart + "\"").WaitForExit();
             Process parent = Process.Start("sleep", "30");
 
-            Run(folder, "true " + parent.Id + " \"" + restart + "\"");
+            RunAndWaitForRestart(folder, parent.Id);
 
             Assert.True(parent.WaitForExit(1000));
-            ClientTest.Pump(() => File.Exists(started));
             foreach (string kept in new[] { "debug.log", "a", "a/b", "a/b/debug.log", "d" })
                 Assert.True(File.Exists(Path.Combine(cache, kept)) || Directory.Exists(Path.Combine(cache, kept)), kept);
             foreach (string gone in new[] { "f", "a/f", "a/b/f", "a/b/c", "a/e" })
                 Assert.False(File.Exists(Path.Combine(cache, gone)) || Directory.Exists(Path.Combine(cache, gone)), gone);
+        }
+
+        [Fact]
+        public void StartsThePathWhenThereIsNoCacheYet()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ClientCache-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            RunAndWaitForRestart(folder, 0);
         }
 
         [Fact]

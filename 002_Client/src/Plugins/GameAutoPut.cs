@@ -71,7 +71,7 @@ namespace Client.Plugins
 
         /* Словарь слотов*/
         public static string[] bodySlots = new string[] { "BODY", "ARMOR", "RHAND", "SHOULDER", "HEAD", "GLOVE", "LHAND", "LEG", "FOOT", "BANNER",
-            "BOW", "RHAND", "LHAND", "ACCESSORY", "BELT", "RING", "AMULET" };
+            "BOW", "ACCESSORY", "BELT", "RING", "AMULET" };
         public static string[] boatSlots = new string[] { "EFFECT" };
         public static Dictionary<ComplectType, string[]> slotsDictionary = new Dictionary<ComplectType, string[]>
         {
@@ -130,7 +130,7 @@ namespace Client.Plugins
                 return;
             ArtifactList = XDocument.Parse(Globals.GameRequests.GetResponseHtml(BaseUrl + "user_conf.php?mode=" + mode).Trim()).Root.FirstNode.Document.Descendants().Select(e =>
             {
-                Artifact artifact = new Artifact();
+                Artifact artifact = new Artifact() { slot_id = "" };
                 try
                 {
                     artifact = new Artifact()
@@ -314,9 +314,9 @@ namespace Client.Plugins
                 }
                 form.ShowDialog();
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message, "Комплекты");
             }
          }
 
