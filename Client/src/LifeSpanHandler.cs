@@ -54,8 +54,7 @@ namespace Client
                 {
                     // wParam 0 selects the small title-bar icon.
                     IntPtr handle = browser.GetHost().GetWindowHandle();
-                    Icon icon = Globals.MainIcon;
-                    SendMessage(handle, WM_SETICON, 0, icon.Handle);
+                    SendMessage(handle, WM_SETICON, 0, Globals.MainIcon.Handle);
                 }
 
                 if (!browser.IsDisposed && browser.IsPopup)
@@ -96,12 +95,11 @@ namespace Client
         {
             newBrowser = null;
 
-            int loginLimits = 0;
-            bool added = targetUrl.Contains("freekassa/");
+            bool freekassa = targetUrl.Contains("freekassa/");
 
-            // Because && binds tighter than ||, a target containing the "freekassa/" segment takes
-            // the popup branch whatever its disposition.
-            if (loginLimits == 0 && targetDisposition == WindowOpenDisposition.NewPopup || added)
+            // A target containing the "freekassa/" segment takes the popup branch whatever its
+            // disposition.
+            if (targetDisposition == WindowOpenDisposition.NewPopup || freekassa)
             {
                 // The requested size gets a 30px margin for the frame, and a missing size gives
                 // 900. For example, 600x400 becomes 630x430, and on a 1920x1080 primary screen a
@@ -118,7 +116,7 @@ namespace Client
                 // CEF WindowInfo is basically the HWND
                 // Without a window handle there are several things that don't work, 
                 // so we create the window for the child browser
-                var chromiumWebBrowser = ((ChromiumWebBrowser)browserControl);
+                var chromiumWebBrowser = (ChromiumWebBrowser)browserControl;
                 ChromiumWebBrowser chromiumBrowser = null;
 
                 // Invoke blocks until the delegate has run on the control's thread, so
@@ -147,7 +145,6 @@ namespace Client
                         {
                             try
                             {
-                                var browserAdaptor = ((IWebBrowserInternal)chromiumBrowser).BrowserAdapter;
                                 // Activation reverses Deactivate: the browser is re-docked to fill
                                 // the panel before the snapshot is hidden.
                                 chromiumBrowser.Dock = DockStyle.Fill;
@@ -179,9 +176,9 @@ namespace Client
                                         // The snapshot must be taken before the browser is resized
                                         // to 0x0 below, otherwise the panel would no longer show
                                         // the page.
-                                        ComposedScreenshot composed = new ComposedScreenshot((IntPtr)popup.browPanel.Handle, ScreenshotMethod.Everything, true);
+                                        ComposedScreenshot composed = new ComposedScreenshot(popup.browPanel.Handle, ScreenshotMethod.Everything, true);
                                         popup.pictureBox1.Image?.Dispose();
-                                        popup.pictureBox1.Image = (Image)composed.BaseScreenshotImage;
+                                        popup.pictureBox1.Image = composed.BaseScreenshotImage;
                                         popup.pictureBox1.Visible = true;
                                     }
                                     catch
