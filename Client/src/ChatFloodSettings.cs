@@ -4,14 +4,14 @@ using System.Collections.Generic;
 namespace Client
 {
   /// <summary>
-  /// Holds c timed messages with ids 0 to c-1. A zero or negative count gives an empty list.
+  /// Holds count timed messages with ids 0 to count-1. A zero or negative count gives an empty list.
   /// </summary>
   public class ChatFloodSettings
   {
     public List<ChatFloodSettingsItem> ChatFloodSettingsItems = new List<ChatFloodSettingsItem>();
-    public ChatFloodSettings(int c)
+    public ChatFloodSettings(int count)
     { 
-      for(int i =0;i<c;i++)
+      for(int i =0;i<count;i++)
       {
         ChatFloodSettingsItems.Add(new ChatFloodSettingsItem(i));
       }

@@ -189,8 +189,8 @@ namespace Client.Plugins
                 GameActionForm form = new GameActionForm() { complete_title = "Оделись!", FrameUpdate = true };
                 getUserConf();
 
-                var putOnComplect = new Complect();
-                putOnComplect.Artifacts = new List<Artifact>();
+                var putOffComplect = new Complect();
+                putOffComplect.Artifacts = new List<Artifact>();
                 Dictionary<string, Artifact> dicArtifacts = new Dictionary<string, Artifact>();
                 ListDictionary ProcessedSlots = new ListDictionary();
                 foreach (var artifact in ArtifactList)
@@ -232,18 +232,18 @@ namespace Client.Plugins
                     }
                     try
                     {
-                        foreach (int slot_id in ProcessedSlots.GetList(slot))
+                        foreach (int slot_num in ProcessedSlots.GetList(slot))
                         {
                             Artifact currentArtifact = new Artifact();
                             try
                             {
-                                currentArtifact = dicArtifacts[slot + "_" + slot_id];
+                                currentArtifact = dicArtifacts[slot + "_" + slot_num];
                             }
                             catch { }
                             Artifact newArtifact = new Artifact();
                             try
                             {
-                                newArtifact = set[slot+"_"+ slot_id];
+                                newArtifact = set[slot + "_" + slot_num];
                             }
                             catch { }
                             if (complect.Type == ComplectType.Body)
@@ -251,7 +251,7 @@ namespace Client.Plugins
                                 if ((currentArtifact.id > 0 && newArtifact.id <= 0) ||
                                     (newArtifact.id > 0 && currentArtifact.id > 0 && currentArtifact.slot_id != "" && currentArtifact.id != newArtifact.id))
                                 {
-                                    putOnComplect.Artifacts.Add(currentArtifact);
+                                    putOffComplect.Artifacts.Add(currentArtifact);
                                 }
                             }
 
@@ -261,7 +261,7 @@ namespace Client.Plugins
                                 if ((currentArtifact.artikul_id > 0 && newArtifact.artikul_id <= 0) ||
                                     (newArtifact.artikul_id > 0 && currentArtifact.artikul_id > 0 && currentArtifact.slot_id != "" && currentArtifact.artikul_id != newArtifact.artikul_id))
                                 {
-                                    putOnComplect.Artifacts.Add(currentArtifact);
+                                    putOffComplect.Artifacts.Add(currentArtifact);
                                 }
                             }
 
@@ -269,9 +269,9 @@ namespace Client.Plugins
                     }
                     catch { }
                 }
-                if (putOnComplect.Artifacts.Count > 0)
+                if (putOffComplect.Artifacts.Count > 0)
                 {
-                    foreach (var artifact in putOnComplect.Artifacts)
+                    foreach (var artifact in putOffComplect.Artifacts)
                     {
                         form.actions.Add(new GameAction()
                         {
@@ -359,7 +359,7 @@ namespace Client.Plugins
                     }
                 }
             }
-            Globals.GameRequests.GetResponseHtml("https://" + Globals.GameDomain + "/action_run.php?code=" + action + 
+            Globals.GameRequests.GetResponseHtml(BaseUrl + "action_run.php?code=" + action + 
                 "&artifact_id=" + actArtifact.id + (actArtifact.slot_num >= 0 ? "&in[slot_num]=" + actArtifact.slot_num : "") + "&in[variant_effect]=0");
         }
 
@@ -370,12 +370,12 @@ namespace Client.Plugins
             {
                 items = new string[] { "lvl", "items", "items_right", "inventory" };
             }
-            List<string> iListNew = new List<string>();
-            foreach (string i in items)
+            List<string> quotedItems = new List<string>();
+            foreach (string item in items)
             {
-                iListNew.Add("'" + i);
+                quotedItems.Add("'" + item);
             }
-            Globals.GameExecuteJS("_top().updateSwf({" + string.Join("':'',", iListNew) + "':''});");
+            Globals.GameExecuteJS("_top().updateSwf({" + string.Join("':'',", quotedItems) + "':''});");
         }
     }
 
@@ -428,11 +428,11 @@ namespace Client.Plugins
             fight_music = musicSettings.GetString("main", "fight", "");
         }
 
-        public void UpdAreaTitle(string t)
+        public void UpdAreaTitle(string title)
         {
-            if (t != area_title)
+            if (title != area_title)
             {
-                area_title = t;
+                area_title = title;
                 Play();
             }
         }
@@ -456,13 +456,13 @@ namespace Client.Plugins
             in_fight = false;
             if (area_title != "")
             {
-                string m = Music.musicSettings.GetString("location", area_title, "");
+                string locationMusic = Music.musicSettings.GetString("location", area_title, "");
 
-                if (bassIntegra.HasPlayed() && m == current_mp) { return; }
-                else if (m != "")
+                if (bassIntegra.HasPlayed() && locationMusic == current_mp) { return; }
+                else if (locationMusic != "")
                 {
-                    current_mp = m;
-                    bassIntegra.Play(this.path + m, true);
+                    current_mp = locationMusic;
+                    bassIntegra.Play(this.path + locationMusic, true);
                 }
             }
             else
