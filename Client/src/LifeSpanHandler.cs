@@ -123,7 +123,6 @@ namespace Client
                 // chromiumBrowser and windowInfo are set before newBrowser is assigned below.
                 chromiumWebBrowser.Invoke(new Action(() =>
                 {
-                    var windowForm = chromiumWebBrowser.FindForm();
                     // Reusing this handler means popups opened from the popup follow the same
                     // rules and get tracked in popupasChildHelpers.
                     chromiumBrowser = new ChromiumWebBrowser(targetUrl) { LifeSpanHandler = this };
